@@ -1,0 +1,13 @@
+using Android.Content.Res;
+
+namespace LibAndroid
+{
+	public static class AndroidExtensions
+	{
+		public static bool IsScreenLayoutLarge(this Configuration This)
+		{
+		    // Sizes are ordered values under the mask, so extra-large screens also count as large.
+		    return (This.ScreenLayout & ScreenLayout.SizeMask) >= ScreenLayout.SizeLarge;
+		}
+	}
+}

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Visits
+namespace LibVisits
 {
     public class CentreGroup : CentreBase
     {

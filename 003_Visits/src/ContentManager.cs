@@ -5,7 +5,7 @@ using System.Linq;
 using System.Xml;
 using LibCore;
 
-namespace Visits
+namespace LibVisits
 {
     /// <summary>
     /// Lazily loads and caches centre and visitor info content for the current language; the last

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Visits
+namespace LibVisits
 {
     /// <summary>
     /// AssetName is the key under which the entry is registered in the visitor info lookup.

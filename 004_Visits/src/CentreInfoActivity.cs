@@ -5,7 +5,7 @@ using Android.OS;
 
 namespace Visits
 {
-	[Activity ()]			
+	[Activity (Label = "Centre Info")]			
 	public class CentreInfoActivity : Android.Support.V4.App.FragmentActivity
 	{
 		protected override void OnCreate (Bundle bundle)

@@ -117,7 +117,7 @@ namespace Visits
 
 
             // Setup WebView
-            WebView.LoadDataWithBaseURL(string.Format("file:///android_asset/{0}/centres/", base.GetString(Resource.String.AssetFolderName)), doc,
+            WebView.LoadDataWithBaseURL(string.Format("file:///android_asset/{0}/centres/", base.GetString(Resource.String.assetLanguageCode)), doc,
                                    "text/html", "UTF-8", null);
 
 			// This only finds the splitter when this fragment is a child of a SplitViewFragment;

@@ -164,7 +164,7 @@ namespace Visits
 			map.InfoWindowClick+=onInfoWindowClick;	 			
 
 			// Create bitmap descriptor we'll reuse for all marker icons
-			BitmapDescriptor markerIcon=BitmapDescriptorFactory.FromResource(Resource.Drawable.map_pin_2);
+			BitmapDescriptor markerIcon=BitmapDescriptorFactory.FromResource(Resource.Drawable.map_pin);
 
 			// Add map pins on the map
 			var bndBuilder=new LatLngBounds.Builder();

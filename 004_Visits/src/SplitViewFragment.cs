@@ -71,8 +71,8 @@ namespace Visits
 				Android.Support.V4.App.Fragment app=OnCreateContentFragment();
 
 				var trans=ChildFragmentManager.BeginTransaction();
-				trans.Add(Resource.Id.leftPanel, index);
-				trans.Add(Resource.Id.rightPanel, app);
+				trans.Add(Resource.Id.lhs_fragment_frame, index);
+				trans.Add(Resource.Id.rhs_fragment_frame, app);
 				trans.Commit();
 			}
 		}
@@ -87,15 +87,15 @@ namespace Visits
 
 		public override Android.Views.View OnCreateView(LayoutInflater inflater, ViewGroup viewGroup, Bundle savedInstance)
 		{
-			var view = inflater.Inflate(Resource.Layout.splitview, viewGroup, false);
+			var view = inflater.Inflate(Resource.Layout.SplitViewFragment, viewGroup, false);
 
-			view.FindViewById<Button>(Resource.Id.leftHeaderButton).Click += (object sender, EventArgs e)=>
+			view.FindViewById<Button>(Resource.Id.about_button).Click += (object sender, EventArgs e)=>
 			{ 
 				AboutFragment a = new AboutFragment();
 				a.Show(this.FragmentManager, "dialog");
 
 			};
-			var button=view.FindViewById<Button>(Resource.Id.rightHeaderButton);
+			var button=view.FindViewById<Button>(Resource.Id.show_side_panel_button);
 
 			if (button!=null)
 			{
@@ -103,7 +103,7 @@ namespace Visits
 				{
 					// Only layouts that have a right header button and an index panel use this; it
 					// shows the index panel over the content.
-					View.FindViewById(Resource.Id.indexPanel).Visibility = ViewStates.Visible;
+					View.FindViewById(Resource.Id.lhs_popup_panel).Visibility = ViewStates.Visible;
 				};
 			}
 
@@ -151,9 +151,9 @@ namespace Visits
 		/// </summary>
 		public bool HideSidePanel()
 		{
-			if (View.FindViewById(Resource.Id.indexPanel)!=null)
+			if (View.FindViewById(Resource.Id.lhs_popup_panel)!=null)
 			{
-				View lp=View.FindViewById(Resource.Id.indexPanel);
+				View lp=View.FindViewById(Resource.Id.lhs_popup_panel);
 				if (lp.Visibility == ViewStates.Visible)
 				{
 					lp.Visibility = ViewStates.Gone;
@@ -166,16 +166,16 @@ namespace Visits
 		void UpdateContentTitle()
 		{
 			if (View!=null)
-				View.FindViewById<TextView>(Resource.Id.contentPanelTitle).Text = _contentTitle;
+				View.FindViewById<TextView>(Resource.Id.rhs_title).Text = _contentTitle;
 		}
 
 		void UpdateIndexTitle()
 		{
 			if (View!=null)
 			{ 
-				View.FindViewById<TextView>(Resource.Id.indexPanelTitle).Text = _indexTitle;
+				View.FindViewById<TextView>(Resource.Id.lhs_title).Text = _indexTitle;
 
-				var button=View.FindViewById<Button>(Resource.Id.rightHeaderButton);
+				var button=View.FindViewById<Button>(Resource.Id.show_side_panel_button);
 				if (button!=null)
 				{
 					button.Text = _indexTitle;

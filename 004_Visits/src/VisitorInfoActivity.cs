@@ -11,14 +11,14 @@ namespace Visits
 	/// <summary>
 	/// Implements the group of visitor info destinations. Used for single pane view only.
 	/// </summary>
-	[Activity ()]			
+	[Activity (Label = "Visitor Info")]			
 	public class VisitorInfoActivity : Android.Support.V4.App.FragmentActivity
 	{
 		protected override void OnCreate (Bundle bundle)
 		{
 			base.OnCreate (bundle);
 			
-			string assetName = Intent.GetStringExtra ("assetName");
+			string assetName = Intent.GetStringExtra ("assetName") ?? "info/index.xml";
 			// The cast throws unless the asset name resolves to a group; VisitorInfoFragment only
 			// sends group asset names here.
 			VisitorInfoGroup vig = (VisitorInfoGroup) ContentManager.Instance.GetVisitorInfo (assetName);

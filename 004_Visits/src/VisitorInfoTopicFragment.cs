@@ -85,7 +85,7 @@ namespace Visits
 				}
 				else
 				{
-					WebView.LoadUrl(string.Format("file:///android_asset/{0}/{1}", GetString(Resource.String.AssetFolderName), topic.AssetName));
+					WebView.LoadUrl(string.Format("file:///android_asset/{0}/{1}", GetString(Resource.String.assetLanguageCode), topic.AssetName));
 				}
 			}
 
@@ -116,7 +116,7 @@ namespace Visits
 				{
 					// A left panel is present only in the split layout; otherwise the group opens
 					// in its own activity.
-					var fg=(VisitorInfoFragment)FragmentManager.FindFragmentById(Resource.Id.leftPanel);
+					var fg=(VisitorInfoFragment)FragmentManager.FindFragmentById(Resource.Id.lhs_fragment_frame);
 					if (fg!=null)
 					{
 						LoadTopic(grp);

@@ -1,0 +1,60 @@
+// Stands in for Xamarin.Android's Java bindings (Java.Lang, Android.Runtime); not Android.
+using System;
+
+namespace Java.Lang
+{
+	public class Object : IDisposable
+	{
+		public Object()
+		{
+		}
+
+		public Object(IntPtr handle, Android.Runtime.JniHandleOwnership transfer)
+		{
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+
+	public interface IRunnable
+	{
+		void Run();
+	}
+
+	public class Class : Object
+	{
+		internal System.Type Type;
+
+		public static Class FromType(System.Type type)
+		{
+			return new Class { Type = type };
+		}
+	}
+}
+
+namespace Android.Runtime
+{
+	public enum JniHandleOwnership
+	{
+		DoNotTransfer = 0,
+		TransferLocalRef = 1,
+		TransferGlobalRef = 2,
+	}
+
+	public static class Extensions
+	{
+		public static T JavaCast<T>(object instance)
+		{
+			return (T)instance;
+		}
+	}
+
+	public static class ResourceIdManager
+	{
+		public static void UpdateIdValues()
+		{
+		}
+	}
+}

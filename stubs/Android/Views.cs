@@ -137,6 +137,14 @@ namespace Android.Views
 		}
 
 		/// <summary>
+		/// The children a person can see.
+		/// </summary>
+		internal virtual IEnumerable<View> ShownChildren
+		{
+			get { return Children.Where(c => c.Visibility == ViewStates.Visible); }
+		}
+
+		/// <summary>
 		/// This view and all below it that a person can see.
 		/// </summary>
 		internal IEnumerable<View> Shown()
@@ -144,7 +152,7 @@ namespace Android.Views
 			if (Visibility != ViewStates.Visible)
 				yield break;
 			yield return this;
-			foreach (var child in Children)
+			foreach (var child in ShownChildren)
 				foreach (var view in child.Shown())
 					yield return view;
 		}
@@ -202,9 +210,8 @@ namespace Android.Views
 
 		internal void RenderChildren(List<string> lines, string indent)
 		{
-			foreach (var child in Children)
-				if (child.Visibility == ViewStates.Visible)
-					child.Render(lines, indent);
+			foreach (var child in ShownChildren)
+				child.Render(lines, indent);
 		}
 	}
 

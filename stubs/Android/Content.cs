@@ -215,10 +215,8 @@ namespace Android.Content.Res
 	public enum ScreenLayout
 	{
 		SizeMask = 0x0f,
-		SizeSmall = 0x01,
 		SizeNormal = 0x02,
 		SizeLarge = 0x03,
-		SizeXlarge = 0x04,
 	}
 
 	public class Configuration : Java.Lang.Object
@@ -313,7 +311,6 @@ namespace Android.Content.PM
 {
 	public enum PackageInfoFlags
 	{
-		Activities = 1,
 	}
 
 	public class PackageInfo : Java.Lang.Object

@@ -23,7 +23,6 @@ namespace Android.Views
 
 	public enum ScrollbarStyles
 	{
-		InsideOverlay = 0,
 		OutsideOverlay = 0x02000000,
 	}
 
@@ -368,7 +367,6 @@ namespace Android.Views
 
 	public static class WindowManagerLayoutParams
 	{
-		public const int MatchParent = -1;
 		public const int WrapContent = -2;
 	}
 

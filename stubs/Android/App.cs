@@ -45,7 +45,6 @@ namespace Android.App
 		internal readonly List<Dialog> Dialogs = new List<Dialog>();
 		internal ViewGroup Content;
 		internal bool Resumed;
-		internal bool Finishing;
 		internal bool NoTitle;
 
 		public Intent Intent { get; internal set; }
@@ -115,7 +114,6 @@ namespace Android.App
 
 		public void Finish()
 		{
-			Finishing = true;
 			MainLooper.Post(() => Device.Current.Finish(this));
 		}
 

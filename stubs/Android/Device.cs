@@ -192,7 +192,7 @@ namespace Stubs.Device
 			return Screen();
 		}
 
-		public string Screen()
+		string Screen()
 		{
 			var lines = new List<string>();
 			if (Top == null)
@@ -301,7 +301,8 @@ namespace Stubs.Device
 			var field = ResourceClass(kind).GetFields().FirstOrDefault(f => f.IsLiteral && (int)f.GetRawConstantValue() == id);
 			if (field != null)
 				return field.Name;
-			field = typeof(Android.Resource).GetNestedType(kind == "Drawable" ? "Drawable" : kind).GetFields().FirstOrDefault(f => (int)f.GetRawConstantValue() == id);
+			var android = typeof(Android.Resource).GetNestedType(kind);
+			field = android == null ? null : android.GetFields().FirstOrDefault(f => (int)f.GetRawConstantValue() == id);
 			if (field == null)
 				throw new InvalidOperationException("Resources$NotFoundException: Resource ID #0x" + id.ToString("x"));
 			return "android:" + field.Name;

@@ -82,7 +82,7 @@ namespace Stubs.Device
 		static long _order;
 		static int _background;
 
-		public static void Post(Action action, long delayMillis = 0, object token = null)
+		internal static void Post(Action action, long delayMillis = 0, object token = null)
 		{
 			lock (Lock) {
 				Queue.Add(new Message { Due = Clock.ElapsedMilliseconds + delayMillis, Order = _order++, Token = token, Action = action });
@@ -90,7 +90,7 @@ namespace Stubs.Device
 			}
 		}
 
-		public static void Remove(object token)
+		internal static void Remove(object token)
 		{
 			lock (Lock)
 				Queue.RemoveAll(m => Equals(m.Token, token));

@@ -15,7 +15,7 @@ namespace Android.Support.V4.App
 	{
 		internal int ContainerId;
 		internal string Tag;
-		internal bool Detached, ShowsDialog, Created, Resumed, InView;
+		internal bool Detached, ShowsDialog, Resumed, InView;
 		FragmentManager _childFragmentManager;
 
 		public FragmentActivity Activity { get; internal set; }
@@ -78,7 +78,6 @@ namespace Android.Support.V4.App
 
 		internal void PerformCreate(Bundle state)
 		{
-			Created = true;
 			OnCreate(state);
 			if (state != null && state["android:fragments"] != null)
 				ChildFragmentManager.Restore(state);
@@ -163,9 +162,10 @@ namespace Android.Support.V4.App
 		protected override void OnCreate(Bundle savedInstanceState)
 		{
 			base.OnCreate(savedInstanceState);
-			if (savedInstanceState != null && savedInstanceState["android:fragments"] != null)
+			if (savedInstanceState != null && savedInstanceState["android:fragments"] != null) {
 				SupportFragmentManager.Restore(savedInstanceState);
-			MainLooper.Post(() => SupportFragmentManager.CreateViews(savedInstanceState));
+				MainLooper.Post(() => SupportFragmentManager.CreateViews(savedInstanceState));
+			}
 		}
 
 		protected override void OnSaveInstanceState(Bundle outState)

@@ -256,12 +256,6 @@ namespace Android.Views
 			_children.Remove(child);
 		}
 
-		internal void RemoveAllViews()
-		{
-			foreach (var child in _children.ToList())
-				RemoveView(child);
-		}
-
 		internal override IEnumerable<View> Children
 		{
 			get { return _children; }

@@ -20,7 +20,7 @@ namespace Visits
 			
 			FragmentTransaction ft = this.SupportFragmentManager.BeginTransaction ();
 			// The fragment fills the activity's content view, so no layout file is needed.
-			ft.Add (Android.Resource.Id.Content, new CentreInfoFragment (centre));
+			ft.Replace (Android.Resource.Id.Content, new CentreInfoFragment (centre));
 			ft.Commit ();
 		}
 	}

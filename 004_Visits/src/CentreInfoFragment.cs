@@ -49,9 +49,8 @@ namespace Visits
             if (savedInstance != null)
             {
                 var selName = savedInstance.GetString(BK_SELECTION);
-                // The centre is found again by Title; if no title matches, or two do,
-                // SingleOrDefault gives null or throws.
-                _centre = ContentManager.Instance.AllCentres.SingleOrDefault(x => x.Title == selName);
+                // The centre is found again by HtmlFile, which stays the same in every language.
+                _centre = ContentManager.Instance.GetCentre(selName);
             }
         }
 
@@ -71,7 +70,7 @@ namespace Visits
 		{
 			if (_centre != null)
 			{
-				bundle.PutString(BK_SELECTION, _centre.Title);
+				bundle.PutString(BK_SELECTION, _centre.HtmlFile);
 			}
 
 			base.OnSaveInstanceState(bundle);

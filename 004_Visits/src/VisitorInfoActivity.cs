@@ -24,7 +24,7 @@ namespace Visits
 			VisitorInfoGroup vig = (VisitorInfoGroup) ContentManager.Instance.GetVisitorInfo (assetName);
 
 			FragmentTransaction ft = this.SupportFragmentManager.BeginTransaction ();
-			ft.Add (Android.Resource.Id.Content, new VisitorInfoFragment (vig));
+			ft.Replace (Android.Resource.Id.Content, new VisitorInfoFragment (vig));
 			ft.Commit ();
 
 			Title = vig.Title; 

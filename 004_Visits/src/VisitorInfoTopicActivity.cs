@@ -22,7 +22,7 @@ namespace Visits
 			VisitorInfoBase vib = ContentManager.Instance.GetVisitorInfo (assetName);
 
 			FragmentTransaction ft = this.SupportFragmentManager.BeginTransaction ();
-			ft.Add (Android.Resource.Id.Content, new VisitorInfoTopicFragment (vib));
+			ft.Replace (Android.Resource.Id.Content, new VisitorInfoTopicFragment (vib));
 			ft.Commit ();
 			
 			// The title is read from the same looked-up item, so the asset name must resolve to an

@@ -23,6 +23,11 @@ namespace Stubs.Device
 		readonly Assembly _app;
 		readonly List<Activity> _stack = new List<Activity>();
 		readonly List<string> _printed = new List<string>();
+		/// <summary>
+		/// Activities from before the last turn or language change: each is made anew when it
+		/// comes back to the top.
+		/// </summary>
+		readonly HashSet<Activity> _beforeChange = new HashSet<Activity>();
 		Application _application;
 
 		internal readonly Resources Resources;
@@ -44,7 +49,7 @@ namespace Stubs.Device
 			Directory.CreateDirectory(DataDir);
 			Resources = new Resources {
 				Configuration = new Configuration { ScreenLayout = large ? ScreenLayout.SizeLarge : ScreenLayout.SizeNormal },
-				DisplayMetrics = new Android.Util.DisplayMetrics { ScaledDensity = 2, WidthPixels = large ? 1600 : 1080 },
+				DisplayMetrics = new Android.Util.DisplayMetrics { ScaledDensity = 2, WidthPixels = large ? 1600 : 1080, HeightPixels = large ? 2560 : 1920 },
 			};
 		}
 
@@ -128,12 +133,16 @@ namespace Stubs.Device
 						Top.OnBackPressed();
 					break;
 				case "rotate":
+					var metrics = Resources.DisplayMetrics;
+					(metrics.WidthPixels, metrics.HeightPixels) = (metrics.HeightPixels, metrics.WidthPixels);
+					_beforeChange.UnionWith(_stack);
 					Recreate(Top);
 					break;
 				case "locale":
 					Resources.Configuration.Language = argument;
 					CultureInfo.CurrentCulture = new CultureInfo(argument);
 					_application.OnConfigurationChanged(Resources.Configuration);
+					_beforeChange.UnionWith(_stack);
 					Recreate(Top);
 					break;
 				default:
@@ -201,7 +210,7 @@ namespace Stubs.Device
 				lines.Add("== " + Top.GetType().Name + (Top.NoTitle ? "" : ": " + Top.Title) + " ==");
 				Top.Content.Render(lines, "");
 				foreach (var dialog in Top.Dialogs) {
-					lines.Add("-- dialog" + (dialog.Title == null ? "" : ": " + dialog.Title) + " --");
+					lines.Add("-- dialog" + (dialog.Title == null ? "" : ": " + dialog.Title) + (dialog.Window.Width > 0 ? ", " + dialog.Window.Width + " of " + Resources.DisplayMetrics.WidthPixels + " px wide" : "") + " --");
 					if (dialog.Message != null)
 						lines.Add("  " + dialog.Message);
 					if (dialog.ContentView != null)
@@ -267,7 +276,9 @@ namespace Stubs.Device
 				activity.PerformPause();
 			_stack.Remove(activity);
 			activity.PerformDestroy();
-			if (wasTop && Top != null)
+			if (wasTop && Top != null && _beforeChange.Contains(Top))
+				Recreate(Top);
+			else if (wasTop && Top != null)
 				Top.PerformResume();
 		}
 
@@ -277,6 +288,7 @@ namespace Stubs.Device
 		/// </summary>
 		void Recreate(Activity activity)
 		{
+			_beforeChange.Remove(activity);
 			var state = new Bundle();
 			activity.PerformSave(state);
 			if (activity.Resumed)

@@ -53,5 +53,6 @@ namespace Android.Util
 	{
 		public float ScaledDensity { get; internal set; }
 		public int WidthPixels { get; internal set; }
+		internal int HeightPixels;
 	}
 }

@@ -365,6 +365,16 @@ namespace Android.Support.V4.App
 			return this;
 		}
 
+		public FragmentTransaction Replace(int containerViewId, Fragment fragment)
+		{
+			_operations.Add(() => {
+				foreach (var old in _manager.Fragments.Where(f => f.ContainerId == containerViewId).ToList())
+					_manager.Remove(old);
+				_manager.Add(fragment, containerViewId, null);
+			});
+			return this;
+		}
+
 		internal FragmentTransaction Attach(Fragment fragment)
 		{
 			_operations.Add(() => _manager.Attach(fragment));

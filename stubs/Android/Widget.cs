@@ -24,14 +24,6 @@ namespace Android.Widget
 		public FrameLayout(Context context) : base(context)
 		{
 		}
-
-		/// <summary>
-		/// Children are stacked, so only the last one shown is seen.
-		/// </summary>
-		internal override IEnumerable<View> ShownChildren
-		{
-			get { return base.ShownChildren.Reverse().Take(1); }
-		}
 	}
 
 	public class LinearLayout : ViewGroup

@@ -122,42 +122,96 @@ namespace Visits.Tests
 		}
 
 		[Fact]
-		public void TabletShowsTwoPanesAndBackClosesTheSidePanel()
+		public void TabletListTabShowsCheckedCentreBesideItsPageAndAboutDialog()
 		{
 			var device = Start(large: true);
 			var screen = device.Command("screen");
-			Assert.Contains("tabs: [list: List] map: Map info: Info\n", screen);
-			Assert.Contains("[x] Brookvale Heritage House", screen);
+			Assert.Contains("tabs: [list: List] map: Map info: Info\n(About) #about_button\n(Centres) #show_side_panel_button\nBrookvale Heritage House #rhs_title\nCentres #lhs_title", screen);
+			Assert.StartsWith("B|[ ] Blue Gum Craft Market|[x] Brookvale Heritage House|K|[ ] Kestrel Ridge Nature Centre|[ ] Kettle Stone Observatory|[ ] Kingfisher Pond Visitor Centre|title: Brookvale", Rows(screen));
 			screen = device.Command("tap Kettle Stone Observatory");
-			Assert.Contains("Kettle Stone Observatory #rhs_title", screen);
-			Assert.DoesNotContain("list #List", screen);
-			Assert.Contains("[x] Kettle Stone Observatory", device.Command("click show_side_panel_button"));
+			Assert.Contains("Kettle Stone Observatory #rhs_title\nweb: file:///android_asset/en/centres/\n  title: Kettle Stone Observatory", screen);
+			Assert.DoesNotContain("#lhs_title", screen);
+			Assert.Contains("[ ] Brookvale Heritage House|K|[ ] Kestrel Ridge Nature Centre|[x] Kettle Stone Observatory", Rows(device.Command("click show_side_panel_button")));
 			Assert.Equal(screen, device.Command("back"));
-			Assert.Contains("-- dialog --\n  web: file:///android_asset/en/about/about.html", device.Command("click about_button"));
-			Assert.DoesNotContain("dialog", device.Command("back"));
-			screen = device.Command("tab info");
-			Assert.Contains("[x] Planning a visit\n  [ ] Practical information", screen);
-			Assert.Contains("title: Opening hours", screen);
-			screen = device.Command("tap Practical information");
-			Assert.Contains("Practical information #rhs_title\nweb: file:///android_asset/en/info/practical.html", screen);
-			Assert.Contains("Planning a visit #rhs_title\nweb: file:///android_asset/en/info/visit/\n  title: Opening hours", device.Command("link visit/index.xml"));
+			Assert.Contains("-- dialog, 1200 of 1600 px wide --\n  web: file:///android_asset/en/about/about.html", device.Command("click about_button"));
+			Assert.EndsWith("android.intent.extra.EMAIL=[info@example.org] android.intent.extra.SUBJECT=Visits feedback android.intent.extra.TEXT=Hello, I have a question about the Visits guide.", device.Command("link about:contact"));
+			Assert.Equal(screen, device.Command("back"));
+			Assert.StartsWith("== no activity", device.Command("back"));
 		}
 
 		[Fact]
-		public void RotationKeepsStateAndLocaleReloadsContent()
+		public void TabletInfoTabStartsOnMergedGroupAndChecksWhatShows()
+		{
+			var device = Start(large: true);
+			var screen = device.Command("tab info");
+			Assert.Contains("(Visitor info) #show_side_panel_button\nPlanning a visit #rhs_title\nVisitor info #lhs_title", screen);
+			Assert.Contains("[x] Planning a visit\n  [ ] Practical information", screen);
+			Assert.Contains("web: file:///android_asset/en/info/visit/\n  title: Opening hours\n  text: Opening hours Most centres open at nine", screen);
+			Assert.Contains("Tickets and passes A day pass covers every centre.", screen);
+			screen = device.Command("tap Practical information");
+			Assert.Contains("Practical information #rhs_title\nweb: file:///android_asset/en/info/practical.html", screen);
+			Assert.DoesNotContain("#lhs_title", screen);
+			Assert.Contains("[ ] Planning a visit\n  [x] Practical information", device.Command("click show_side_panel_button"));
+			Assert.EndsWith("data=https://www.example.org/events", device.Command("tap Regional events"));
+			Assert.Contains("web: file:///android_asset/en/info/visit/\n  title: Opening hours", device.Command("link visit/index.xml"));
+			screen = device.Command("click show_side_panel_button");
+			Assert.Contains("Planning a visit #rhs_title", screen);
+			Assert.Contains("[x] Planning a visit\n  [ ] Practical information", screen);
+		}
+
+		[Fact]
+		public void RotationKeepsTabSelectionPagesAndCamera()
+		{
+			var device = Start();
+			var map = device.Command("tab map");
+			Assert.Equal(map, device.Command("rotate"));
+			var page = device.Command("marker Kettle Stone");
+			Assert.Equal(page, device.Command("rotate"));
+			Assert.Equal(map, device.Command("back"));
+			device.Command("tab info");
+			var group = device.Command("tap Planning a visit");
+			Assert.Equal(group, device.Command("rotate"));
+
+			device = Start(large: true);
+			device.Command("tap Kingfisher Pond Visitor Centre");
+			var screen = device.Command("rotate");
+			Assert.Contains("Kingfisher Pond Visitor Centre #rhs_title", screen);
+			Assert.Contains("[x] Kingfisher Pond Visitor Centre", screen);
+			Assert.Single(screen.Split("\nweb: ").Skip(1));
+			device.Command("tab info");
+			device.Command("tap Local history");
+			screen = device.Command("rotate");
+			Assert.Contains("tabs: list: List map: Map [info: Info]", screen);
+			Assert.Contains("Local history #rhs_title\nVisitor info #lhs_title", screen);
+			Assert.Contains("[x] Local history", screen);
+			Assert.Single(screen.Split("\nweb: ").Skip(1));
+		}
+
+		[Fact]
+		public void LanguageChangeSwitchesContentAndBackAgain()
 		{
 			var device = Start();
 			device.Command("tab map");
 			device.Command("marker Kettle Stone");
-			device.Command("back");
-			var map = device.Command("tab map");
-			Assert.Equal(map, device.Command("rotate"));
-			var screen = device.Command("locale af");
+			Assert.StartsWith("== CentreInfoActivity: Ketelklip Sterrewag ==\nweb: file:///android_asset/af/centres/", device.Command("locale af"));
+			Assert.EndsWith("data=geo:-33.3168,26.5147?z=19&q=-33.3168,26.5147(Ketelklip)", device.Command("link map://"));
+			var screen = device.Command("back");
 			Assert.Contains("tabs: list: Lys [map: Kaart] info: Inligting about: Oor", screen);
-			Assert.Contains("\"Spruitvallei\"", screen);
+			Assert.Contains("pin m2 \"Ketelklip\"", screen);
 			device.Command("tab list");
-			device.Command("tap Spruitvallei Erfenishuis");
-			Assert.EndsWith("data=geo:-33.3127,26.5261?z=19&q=-33.3127,26.5261(Spruitvallei)", device.Command("link map://"));
+			Assert.Equal("S|[ ] Spruitvallei Erfenishuis|V|[ ] Valkrant Natuursentrum|[ ] Visvangerdam Besoekersentrum", Rows(device.Command("type searchBox v")));
+			Assert.Contains("Beplan een besoek #textview", device.Command("tab info"));
+			screen = device.Command("tab about");
+			Assert.Contains("web: file:///android_asset/af/about/about.html", screen);
+			Assert.Contains("SUBJECT=Visits feedback", device.Command("link about:contact"));
+			Assert.StartsWith("== DetailsActivity: Besonderhede ==\nweb: file:///android_asset/af/about/details.html", device.Command("link details.html"));
+			device.Command("locale en");
+			screen = device.Command("back");
+			Assert.Contains("tabs: list: List map: Map info: Info [about: About]\nweb: file:///android_asset/en/about/about.html", screen);
+
+			device = Start(large: true);
+			device.Command("tap Kettle Stone Observatory");
+			Assert.Contains("Ketelklip Sterrewag #rhs_title\nSentrums #lhs_title", device.Command("locale af"));
 		}
 	}
 }

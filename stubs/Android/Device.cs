@@ -276,9 +276,11 @@ namespace Stubs.Device
 				activity.PerformPause();
 			_stack.Remove(activity);
 			activity.PerformDestroy();
-			if (wasTop && Top != null && _beforeChange.Contains(Top))
+			if (!wasTop || Top == null)
+				return;
+			if (_beforeChange.Contains(Top))
 				Recreate(Top);
-			else if (wasTop && Top != null)
+			else
 				Top.PerformResume();
 		}
 

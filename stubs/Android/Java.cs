@@ -3,17 +3,13 @@ using System;
 
 namespace Java.Lang
 {
-	public class Object : IDisposable
+	public class Object
 	{
 		public Object()
 		{
 		}
 
 		public Object(IntPtr handle, Android.Runtime.JniHandleOwnership transfer)
-		{
-		}
-
-		public void Dispose()
 		{
 		}
 	}

@@ -138,7 +138,7 @@ namespace Android.Views
 		/// <summary>
 		/// The children a person can see.
 		/// </summary>
-		internal virtual IEnumerable<View> ShownChildren
+		internal IEnumerable<View> ShownChildren
 		{
 			get { return Children.Where(c => c.Visibility == ViewStates.Visible); }
 		}

@@ -36,10 +36,14 @@ namespace LibCore
 			{
 				try {
 					_response = (HttpWebResponse)_request.GetResponse ();
-					_data = _response.GetResponseStream ().ReadToEnd ();
+					using (var stream = _response.GetResponseStream ())
+						_data = stream.ReadToEnd ();
 				} catch (Exception ex) {
 					// Failures are stored rather than thrown. Response or Data stay null,
-					// depending on where it failed.
+					// depending on where it failed; the response of an error status is closed.
+					var webException = ex as WebException;
+					if (webException != null && webException.Response != null)
+						webException.Response.Close ();
 					_exception = ex;
 					return null;
 				}

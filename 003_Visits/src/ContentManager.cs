@@ -137,6 +137,10 @@ namespace LibVisits
             {
                 throw ex;
             }
+            finally
+            {
+                stream.Dispose();
+            }
 
             CentreInfo ret = new CentreInfo();
             ret.HtmlFile = htmlFile;
@@ -155,7 +159,8 @@ namespace LibVisits
 
         void LoadCentres()
         {
-            if (_allCentres != null)
+            // The groups are set last, so a load that failed part way is done again.
+            if (_allCentreGroups != null)
                 return;
 
             _allCentres = new List<CentreInfo>();

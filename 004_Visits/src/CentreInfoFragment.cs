@@ -98,13 +98,13 @@ namespace Visits
 			doc=rx1.Replace(doc, string.Empty);
 
 			// Linkify phone numbers
-			var rx2 = new Regex("[\\ \\(\\)0-9]+", RegexOptions.IgnoreCase);
-			// Any run of digits, spaces and parentheses is matched, so years or other numbers of
-			// eight or more characters are linked too; shorter runs are left alone. For example,
-			// "(012) 345 6789" becomes a tel: link.
+			var rx2 = new Regex("[\\ \\(\\)0-9]+(?![^<>]*>)", RegexOptions.IgnoreCase);
+			// Any run of digits, spaces and parentheses outside a tag is matched, so years or other
+			// numbers of eight or more characters are linked too; shorter runs, counted without
+			// their outer spaces, are left alone. For example, "(012) 345 6789" becomes a tel: link.
 			doc = rx2.Replace(doc, m => 
 				{
-					if (m.ToString().Length < 8)
+					if (m.ToString().Trim().Length < 8)
 						return m.ToString();
 					// Spaces are added around the anchor because Trim removes the spaces the match
 					// consumed.

@@ -18,6 +18,7 @@ namespace Visits
 	public class VisitorInfoFragment : Android.Support.V4.App.Fragment
 	{
 		const string BK_SELECTION = "BK_SELECTION";
+		const string BK_ASSET_NAME = "BK_ASSET_NAME";
 
 		VisitorInfoGroup _visitorInfoGroup;
 		DataAdapter _listAdapter;
@@ -46,6 +47,9 @@ namespace Visits
 			
 			if (savedInstance != null)
 			{
+				// A recreated fragment comes back through the parameterless constructor, so its
+				// group is found again by asset name.
+				_visitorInfoGroup = (VisitorInfoGroup) ContentManager.Instance.GetVisitorInfo (savedInstance.GetString (BK_ASSET_NAME));
 				_selection = savedInstance.GetString (BK_SELECTION);
 			}
 			else
@@ -59,6 +63,7 @@ namespace Visits
 		{
 			if (_selection != null)
 				bundle.PutString (BK_SELECTION, _selection);
+			bundle.PutString (BK_ASSET_NAME, _visitorInfoGroup.AssetName);
 				
 			base.OnSaveInstanceState (bundle);
 		}

@@ -4,10 +4,10 @@ namespace LibAndroid
 {
 	public static class AndroidExtensions
 	{
-		public static bool IsScreenLayoutLarge(this Configuration This)
+		public static bool IsScreenLayoutLarge(this Configuration configuration)
 		{
 		    // Sizes are ordered values under the mask, so extra-large screens also count as large.
-		    return (This.ScreenLayout & ScreenLayout.SizeMask) >= ScreenLayout.SizeLarge;
+		    return (configuration.ScreenLayout & ScreenLayout.SizeMask) >= ScreenLayout.SizeLarge;
 		}
 	}
 }

@@ -25,9 +25,9 @@ namespace LibAndroid
 			}
 		}
 
-		public override global::Android.App.Dialog OnCreateDialog (Bundle p0)
+		public override global::Android.App.Dialog OnCreateDialog (Bundle savedInstanceState)
 		{
-			var dialog = base.OnCreateDialog(p0);
+			var dialog = base.OnCreateDialog(savedInstanceState);
 			// Must be requested before the dialog shows its content.
 			dialog.RequestWindowFeature((int) WindowFeatures.NoTitle);
 			dialog.SetCanceledOnTouchOutside(true);

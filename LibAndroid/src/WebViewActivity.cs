@@ -45,9 +45,9 @@ namespace LibAndroid
         {
             private WebViewActivity _owner;
 			
-            public WebViewClientImpl(WebViewActivity Owner)
+            public WebViewClientImpl(WebViewActivity owner)
 			{
-				_owner = Owner;
+				_owner = owner;
 			}
 			
 			public override bool ShouldOverrideUrlLoading(WebView view, string url)

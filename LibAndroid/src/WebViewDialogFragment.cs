@@ -35,9 +35,9 @@ namespace LibAndroid
         {
             private WebViewDialogFragment _owner;
 			
-            public WebViewClientImpl(WebViewDialogFragment Owner)
+            public WebViewClientImpl(WebViewDialogFragment owner)
 			{
-				_owner = Owner;
+				_owner = owner;
 			}
 			
 			public override bool ShouldOverrideUrlLoading(WebView view, string url)

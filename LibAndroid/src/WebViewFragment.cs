@@ -37,9 +37,9 @@ namespace LibAndroid
         {
             private WebViewFragment _owner;
 			
-            public WebViewClientImpl(WebViewFragment Owner)
+            public WebViewClientImpl(WebViewFragment owner)
 			{
-				_owner = Owner;
+				_owner = owner;
 			}
 			
 			public override bool ShouldOverrideUrlLoading(WebView view, string url)

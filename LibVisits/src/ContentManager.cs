@@ -22,9 +22,9 @@ namespace LibVisits
 
         Dictionary<string, VisitorInfoBase> _visitorInfos;
 
-        public ContentManager(IAssetProvider ctx)
+        public ContentManager(IAssetProvider assetProvider)
         {
-            _assetProvider = ctx;
+            _assetProvider = assetProvider;
             Instance = this;
         }
 

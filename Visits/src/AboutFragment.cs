@@ -15,9 +15,9 @@ namespace Visits
 	/// </summary>
 	public class AboutFragment : LibAndroid.WebViewDialogFragment
 	{
-		public override void OnViewCreated (View p0, Bundle p1)
+		public override void OnViewCreated (View view, Bundle savedInstanceState)
 		{
-			base.OnViewCreated (p0, p1);
+			base.OnViewCreated (view, savedInstanceState);
 
 			WebView.Settings.JavaScriptEnabled = true;
 			// The asset folder comes from the assetLanguageCode string, so each language needs its

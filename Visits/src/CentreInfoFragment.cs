@@ -59,9 +59,9 @@ namespace Visits
 			return base.OnCreateView(inflater, container, savedInstance);
 		}
 
-		public override void OnViewCreated(View p0, Bundle p1)
+		public override void OnViewCreated(View view, Bundle savedInstanceState)
 		{
-			base.OnViewCreated(p0, p1);
+			base.OnViewCreated(view, savedInstanceState);
 
 			SetupWebView();
 		}

@@ -166,9 +166,9 @@ namespace Visits
 		{
 			CentresListFragment _owner;
 		
-			public DataAdapter (CentresListFragment Owner)
+			public DataAdapter (CentresListFragment owner)
 			{
-				_owner = Owner;
+				_owner = owner;
 			}
 			
 			public override CentreBase this [int position]

@@ -11,7 +11,7 @@ namespace Visits
 	/// </summary>
 	public class FirstRunDialogFragment : Android.Support.V4.App.DialogFragment
 	{
-		public override Dialog OnCreateDialog (Bundle p0)
+		public override Dialog OnCreateDialog (Bundle savedInstanceState)
 		{	
 			AlertDialog.Builder builder = new AlertDialog.Builder (Activity);
 			builder

@@ -110,21 +110,21 @@ namespace Visits
 			return view;
 		}
 
-		public override void OnViewCreated(View p0, Bundle p1)
+		public override void OnViewCreated(View view, Bundle savedInstanceState)
 		{
 			UpdateContentTitle();
 			UpdateIndexTitle();
-			base.OnViewCreated(p0, p1);
+			base.OnViewCreated(view, savedInstanceState);
 		}
 
 		/// <summary>
 		/// The argument is a child fragment; its FragmentManager is the splitter's
 		/// ChildFragmentManager, so that is the key looked up.
 		/// </summary>
-		public static SplitViewFragment GetContainingSplitter(Android.Support.V4.App.Fragment fm)
+		public static SplitViewFragment GetContainingSplitter(Android.Support.V4.App.Fragment fragment)
 		{
 			SplitViewFragment split;
-			if (_map.TryGetValue(fm.FragmentManager, out split))
+			if (_map.TryGetValue(fragment.FragmentManager, out split))
 				return split;
 			else
 				return null;
@@ -189,9 +189,9 @@ namespace Visits
 			base.OnDestroyView();
 		}
 
-		public override void OnSaveInstanceState(Bundle p0)
+		public override void OnSaveInstanceState(Bundle bundle)
 		{
-			base.OnSaveInstanceState(p0);
+			base.OnSaveInstanceState(bundle);
 		}
 
 		public bool OnBackPressed()

@@ -150,11 +150,11 @@ namespace Visits
 			VisitorInfoFragment _owner;
 			int _marginDP;
 		
-			public DataAdapter (VisitorInfoFragment Owner)
+			public DataAdapter (VisitorInfoFragment owner)
 			{
-				_owner = Owner;
+				_owner = owner;
 				// This is a pixel count derived from the scaled density, e.g. 2.0 × 10 = 20 px.
-				_marginDP = (int) (Owner.Resources.DisplayMetrics.ScaledDensity * 10);
+				_marginDP = (int) (owner.Resources.DisplayMetrics.ScaledDensity * 10);
 			}
 			
 			public override VisitorInfoBase this [int position]

@@ -44,9 +44,9 @@ namespace Visits
 			return base.OnCreateView(inflater, viewGroup, savedInstance);
 		}
 
-		public override void OnSaveInstanceState(Bundle p0)
+		public override void OnSaveInstanceState(Bundle bundle)
 		{
-			base.OnSaveInstanceState(p0);
+			base.OnSaveInstanceState(bundle);
 		}
 
 	}

@@ -63,9 +63,9 @@ namespace Visits
 			}
 		}
 
-		public override void OnViewCreated(View p0, Bundle p1)
+		public override void OnViewCreated(View view, Bundle savedInstanceState)
 		{
-			base.OnViewCreated(p0, p1);
+			base.OnViewCreated(view, savedInstanceState);
 
 			UpdateWebView();
 		}

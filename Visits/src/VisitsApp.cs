@@ -12,7 +12,7 @@ namespace Visits
 	{
 		ContentManager _contentManager;
 		
-		public VisitsApp (global::System.IntPtr Handle, Android.Runtime.JniHandleOwnership transfer) : base (Handle, transfer)
+		public VisitsApp (global::System.IntPtr handle, Android.Runtime.JniHandleOwnership transfer) : base (handle, transfer)
 		{
 			// Built in the constructor so the content manager exists before any activity runs;
 			// ContentManager.Instance is used everywhere else.

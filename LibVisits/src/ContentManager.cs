@@ -183,14 +183,14 @@ namespace LibVisits
                     // An empty ShortTitle throws here; for "bay" the group key becomes "B".
                     var firstChar = centre.ShortTitle.Substring(0, 1).ToUpper();
 
-                    CentreGroup centerGroup;
-                    if (dict.TryGetValue(firstChar, out centerGroup) == false)
+                    CentreGroup centreGroup;
+                    if (dict.TryGetValue(firstChar, out centreGroup) == false)
                     {
-                        centerGroup = new CentreGroup() { Title = firstChar };
-                        dict.Add(firstChar, centerGroup);
+                        centreGroup = new CentreGroup() { Title = firstChar };
+                        dict.Add(firstChar, centreGroup);
                     }
 
-                    centerGroup.Centres.Add(centre);
+                    centreGroup.Centres.Add(centre);
                 }
 
                 // Сортируем ведания внутри группы по заголовку

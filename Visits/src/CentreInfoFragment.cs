@@ -92,17 +92,17 @@ namespace Visits
 			doc = doc.Replace("<body>", "<body><div class=\"container\">").Replace("</body>", "</div></body>");
 
 			// Remove <meta...> elements
-			var rx1 = new Regex("<meta.*</meta>", RegexOptions.IgnoreCase);
+			var metaRegex = new Regex("<meta.*</meta>", RegexOptions.IgnoreCase);
 			// The pattern is greedy, so one match spans from the first "<meta" to the last
 			// "</meta>".
-			doc=rx1.Replace(doc, string.Empty);
+			doc=metaRegex.Replace(doc, string.Empty);
 
 			// Linkify phone numbers
-			var rx2 = new Regex("[\\ \\(\\)0-9]+(?![^<>]*>)", RegexOptions.IgnoreCase);
+			var phoneRegex = new Regex("[\\ \\(\\)0-9]+(?![^<>]*>)", RegexOptions.IgnoreCase);
 			// Any run of digits, spaces and parentheses outside a tag is matched, so years or other
 			// numbers of eight or more characters are linked too; shorter runs, counted without
 			// their outer spaces, are left alone. For example, "(012) 345 6789" becomes a tel: link.
-			doc = rx2.Replace(doc, m => 
+			doc = phoneRegex.Replace(doc, m => 
 				{
 					if (m.ToString().Trim().Length < 8)
 						return m.ToString();
@@ -133,9 +133,9 @@ namespace Visits
 			{
 				// InvariantCulture keeps the decimal point as '.', because a comma would break the
 				// geo: URI in some locales.
-				string uriBegin = string.Format(CultureInfo.InvariantCulture, "geo:{0},{1}?z=19&q={0},{1}({2})",
+				string geoUri = string.Format(CultureInfo.InvariantCulture, "geo:{0},{1}?z=19&q={0},{1}({2})",
                     _centre.Latitude, _centre.Longitude, _centre.ShortTitle);
-				var intent = new Intent (Intent.ActionView, Android.Net.Uri.Parse (uriBegin));
+				var intent = new Intent (Intent.ActionView, Android.Net.Uri.Parse (geoUri));
 				StartActivity (intent);
 				return true;
 			}

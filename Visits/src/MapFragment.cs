@@ -169,21 +169,21 @@ namespace Visits
 			// Add map pins on the map
 			var bndBuilder=new LatLngBounds.Builder();
 			_markerToCentreMap.Clear();
-			foreach (var i in ContentManager.Instance.AllCentres)
+			foreach (var centre in ContentManager.Instance.AllCentres)
 			{
-				var pos = new LatLng(i.Latitude, i.Longitude);
+				var pos = new LatLng(centre.Latitude, centre.Longitude);
 				bndBuilder.Include(pos);
 					
 				var mkrOptions=new MarkerOptions()
 					.SetPosition(pos)
 					.InvokeIcon(markerIcon)
-					.SetTitle(i.ShortTitle)
+					.SetTitle(centre.ShortTitle)
 					.Anchor(0.5f, 1.0f);
 					
 				var mkr=map.AddMarker(mkrOptions);
 				// Marker ids are the lookup key for info-window clicks, and Add throws if an id
 				// repeats.
-				_markerToCentreMap.Add(mkr.Id, i);
+				_markerToCentreMap.Add(mkr.Id, centre);
 			}
 
 			// Restore saved camera position?

@@ -68,11 +68,11 @@ namespace Visits
 			if (savedInstanceState==null)
 			{
 				Android.Support.V4.App.Fragment index=OnCreateIndexFragment();
-				Android.Support.V4.App.Fragment app=OnCreateContentFragment();
+				Android.Support.V4.App.Fragment content=OnCreateContentFragment();
 
 				var trans=ChildFragmentManager.BeginTransaction();
 				trans.Add(Resource.Id.lhs_fragment_frame, index);
-				trans.Add(Resource.Id.rhs_fragment_frame, app);
+				trans.Add(Resource.Id.rhs_fragment_frame, content);
 				trans.Commit();
 			}
 		}
@@ -91,8 +91,8 @@ namespace Visits
 
 			view.FindViewById<Button>(Resource.Id.about_button).Click += (object sender, EventArgs e)=>
 			{ 
-				AboutFragment a = new AboutFragment();
-				a.Show(this.FragmentManager, "dialog");
+				AboutFragment about = new AboutFragment();
+				about.Show(this.FragmentManager, "dialog");
 
 			};
 			var button=view.FindViewById<Button>(Resource.Id.show_side_panel_button);
@@ -153,10 +153,10 @@ namespace Visits
 		{
 			if (View.FindViewById(Resource.Id.lhs_popup_panel)!=null)
 			{
-				View lp=View.FindViewById(Resource.Id.lhs_popup_panel);
-				if (lp.Visibility == ViewStates.Visible)
+				View panel=View.FindViewById(Resource.Id.lhs_popup_panel);
+				if (panel.Visibility == ViewStates.Visible)
 				{
-					lp.Visibility = ViewStates.Gone;
+					panel.Visibility = ViewStates.Gone;
 					return true;
 				}
 			}

@@ -148,13 +148,13 @@ namespace Visits
 		class DataAdapter : global::Android.Widget.BaseAdapter<VisitorInfoBase>
 		{
 			VisitorInfoFragment _owner;
-			int _marginDP;
+			int _marginPixels;
 		
 			public DataAdapter (VisitorInfoFragment owner)
 			{
 				_owner = owner;
 				// This is a pixel count derived from the scaled density, e.g. 2.0 × 10 = 20 px.
-				_marginDP = (int) (owner.Resources.DisplayMetrics.ScaledDensity * 10);
+				_marginPixels = (int) (owner.Resources.DisplayMetrics.ScaledDensity * 10);
 			}
 			
 			public override VisitorInfoBase this [int position]
@@ -178,32 +178,32 @@ namespace Visits
 				
 				View root = convertView != null ? convertView : (View) _owner.Activity.LayoutInflater.Inflate (Resource.Layout.VisitorInfoCell, null);
 				
-				LinearLayout root2 = root as LinearLayout;
+				LinearLayout card = root as LinearLayout;
 				TextView textView = null;
 				
 				// A LinearLayout cell is drawn as a card: the top, middle and bottom rows get
 				// different backgrounds and padding.
-				if (root2 != null)
+				if (card != null)
 				{
-					LinearLayout innerFrame = root2.FindViewById<LinearLayout> (Resource.Id.innerFrame);
-					textView = root2.FindViewById<TextView> (Resource.Id.textview);
+					LinearLayout innerFrame = card.FindViewById<LinearLayout> (Resource.Id.innerFrame);
+					textView = card.FindViewById<TextView> (Resource.Id.textview);
 					
 					// A group with a single child takes this top branch, so its only row has no
 					// bottom padding.
 					if (position == 0)
 					{
 						innerFrame.SetBackgroundDrawable (_owner.Resources.GetDrawable(Resource.Drawable.gradient_cell_top));
-						root2.SetPadding (_marginDP, _marginDP, _marginDP, 0);
+						card.SetPadding (_marginPixels, _marginPixels, _marginPixels, 0);
 					}
 					else if (position < _owner._visitorInfoGroup.Children.Count - 1)
 					{
 						innerFrame.SetBackgroundDrawable (_owner.Resources.GetDrawable(Resource.Drawable.gradient_cell));
-						root2.SetPadding (_marginDP, 0, _marginDP, 0);
+						card.SetPadding (_marginPixels, 0, _marginPixels, 0);
 					}
 					else
 					{	
 						innerFrame.SetBackgroundDrawable (_owner.Resources.GetDrawable(Resource.Drawable.gradient_cell_bottom));
-						root2.SetPadding (_marginDP, 0, _marginDP, _marginDP);
+						card.SetPadding (_marginPixels, 0, _marginPixels, _marginPixels);
 					}
 				}
 				else

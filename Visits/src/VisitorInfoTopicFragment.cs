@@ -116,11 +116,11 @@ namespace Visits
 				{
 					// A left panel is present only in the split layout; otherwise the group opens
 					// in its own activity.
-					var fg=(VisitorInfoFragment)FragmentManager.FindFragmentById(Resource.Id.lhs_fragment_frame);
-					if (fg!=null)
+					var indexFragment=(VisitorInfoFragment)FragmentManager.FindFragmentById(Resource.Id.lhs_fragment_frame);
+					if (indexFragment!=null)
 					{
 						LoadTopic(grp);
-						fg.SelectGroup(grp);
+						indexFragment.SelectGroup(grp);
 					}
 					else
 					{

@@ -16,7 +16,7 @@ namespace LibAndroid
 
 		    if (this.Dialog != null)
 			{
-		        var windowManager = global::Android.Runtime.Extensions.JavaCast<IWindowManager>(Activity.GetSystemService("window"));
+		        var windowManager = global::Android.Runtime.Extensions.JavaCast<IWindowManager>(Activity.GetSystemService(global::Android.Content.Context.WindowService));
             
 				var display = windowManager.DefaultDisplay;
 				// Width is three quarters of the display, e.g. 1080 * 9 / 12 = 810 pixels; height

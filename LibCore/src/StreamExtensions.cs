@@ -5,13 +5,13 @@ namespace LibCore
 {
 	public static class StreamExtensions
 	{
+		/// <summary>
+		/// Reads all the bytes of the stream, from its start when it can seek, to its end.
+		/// </summary>
+		/// <param name="stream">The extended stream</param>
+		/// <returns>A byte array</returns>
 		public static byte[] ReadToEnd (this Stream stream)
 		{
-		// <summary>
-		// Reads all the bytes from the current position to the end of the stream.
-		// </summary>
-		// <param name="stream">The extended stream</param>
-		// <returns>A byte array</returns>
 			long originalPosition = 0;
 
 			// Seekable streams are read from position 0, not the current position, and their

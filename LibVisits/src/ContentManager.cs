@@ -73,7 +73,6 @@ namespace LibVisits
             LoadCentres();
 
             List<CentreBase> ret = new List<CentreBase>();
-            ret.Clear();
             if (string.IsNullOrEmpty(filter) == true)
             {
                 foreach (var centreGroup in _allCentreGroups)
@@ -133,10 +132,6 @@ namespace LibVisits
                 doc.XmlResolver = null;
                 doc.Load(stream);
             }
-            catch (Exception ex)
-            {
-                throw ex;
-            }
             finally
             {
                 stream.Dispose();
@@ -174,7 +169,7 @@ namespace LibVisits
                 _allCentres.Add(LoadCentre(asset));
             }
 
-            // Группируем по первой букве
+            // Group by first letter
             {
                 var dict = new Dictionary<string, CentreGroup>();
 
@@ -193,7 +188,7 @@ namespace LibVisits
                     centreGroup.Centres.Add(centre);
                 }
 
-                // Сортируем ведания внутри группы по заголовку
+                // Sort the centres within each group by title
                 foreach (var pair in dict)
                 {
                     pair.Value.Centres.Sort(delegate (CentreInfo a, CentreInfo b)
@@ -202,7 +197,7 @@ namespace LibVisits
                     });
                 }
 
-                // а затем группы по первой букве
+                // and then the groups by first letter
                 _allCentreGroups = dict.Values.ToArray();
                 Array.Sort(_allCentreGroups, delegate (CentreGroup a, CentreGroup b)
                 {
@@ -275,7 +270,7 @@ namespace LibVisits
                 // Links to banned.html are rewritten into an in-page anchor in the merged output.
                 sw.GetStringBuilder().Replace("banned.html", "#banned");
 
-                    return sw.GetStringBuilder().ToString();
+                return sw.GetStringBuilder().ToString();
             }
         }
 
@@ -321,7 +316,6 @@ namespace LibVisits
                     var childGroup = LoadVisitorInfoGroup(assetFolder + href);
                     childGroup.Title = title;
                     ret.Children.Add(childGroup);
-                    ret.AssetName = asset;
                 }
                 else
                 {

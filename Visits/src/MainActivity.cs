@@ -32,7 +32,7 @@ namespace Visits
 			
 			// Initialize the TabHost and add Tabs
 			_tabHost = FindViewById<Android.Support.V4.App.FragmentTabHost> (Android.Resource.Id.TabHost);
-			_tabHost.Setup (this, SupportFragmentManager, global::Visits.Resource.Id.tab_container);
+			_tabHost.Setup (this, SupportFragmentManager, Resource.Id.tab_container);
 			
 			// Large screens use split-view fragments and have no About tab; smaller screens use
 			// plain list fragments and have four tabs.

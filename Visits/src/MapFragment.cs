@@ -113,10 +113,8 @@ namespace Visits
 				// Save camera position
 				_saveCameraPosition=_mapView.Map.CameraPosition;
 			}
-			{
-				base.OnPause ();
-				_mapView.OnPause ();
-			}
+			base.OnPause ();
+			_mapView.OnPause ();
 		}
 		public override void OnDestroyView ()
 		{

@@ -176,7 +176,7 @@ namespace Visits
 			{
 				VisitorInfoBase item = _owner._visitorInfoGroup.Children [position];
 				
-				View root = convertView != null ? convertView : (View) _owner.Activity.LayoutInflater.Inflate (Resource.Layout.VisitorInfoCell, null);
+				View root = convertView != null ? convertView : _owner.Activity.LayoutInflater.Inflate (Resource.Layout.VisitorInfoCell, null);
 				
 				LinearLayout card = root as LinearLayout;
 				TextView textView = null;

@@ -11,6 +11,7 @@ namespace Android.Content
 	public abstract class Context : Java.Lang.Object
 	{
 		public const string InputMethodService = "input_method";
+		public const string WindowService = "window";
 
 		public virtual Res.Resources Resources
 		{
@@ -39,7 +40,7 @@ namespace Android.Content
 
 		public Java.Lang.Object GetSystemService(string name)
 		{
-			if (name == "window")
+			if (name == WindowService)
 				return new Views.WindowManager();
 			if (name == InputMethodService)
 				return new Views.InputMethods.InputMethodManager();

@@ -39,20 +39,20 @@ namespace LibCore
 			}
 		}
 
-		public void StoreData (string Url, byte[] data)
+		public void StoreData (string url, byte[] data)
 		{
 			// Write failures are swallowed, and the caller is not told.
 			try {
-				File.WriteAllBytes (FileForUrl (Url), data);
+				File.WriteAllBytes (FileForUrl (url), data);
 			} catch (Exception) {
 			}
 		}
 
-		public byte[] RetrieveData (string Url, out DateTime? timestamp)
+		public byte[] RetrieveData (string url, out DateTime? timestamp)
 		{
 			// Any failure, including a missing file, yields null data and a null timestamp.
 			try {
-				var path = FileForUrl (Url);
+				var path = FileForUrl (url);
 				timestamp = File.GetLastWriteTime (path);
 				return File.ReadAllBytes (path);	
 			} catch (Exception) {
@@ -61,10 +61,10 @@ namespace LibCore
 			}
 		}
 
-		public byte[] RetrieveData (string Url)
+		public byte[] RetrieveData (string url)
 		{
 			DateTime? timestamp;	
-			return RetrieveData (Url, out timestamp);
+			return RetrieveData (url, out timestamp);
 		}
 
 		private string FileForUrl (string url)

@@ -40,9 +40,9 @@ namespace Visits
 			{
 				Intent intent = new Intent (Intent.ActionSend);
 				intent.SetType ("plain/text");
-				intent.PutExtra (Intent.ExtraEmail, new[] { GetString (Visits.Resource.String.ContactEmailTo) });
-				intent.PutExtra (Intent.ExtraSubject, GetString (Visits.Resource.String.ContactEmailSubject));
-				intent.PutExtra (Intent.ExtraText, GetString (Visits.Resource.String.ContactEmailBody));
+				intent.PutExtra (Intent.ExtraEmail, new[] { GetString (Resource.String.ContactEmailTo) });
+				intent.PutExtra (Intent.ExtraSubject, GetString (Resource.String.ContactEmailSubject));
+				intent.PutExtra (Intent.ExtraText, GetString (Resource.String.ContactEmailBody));
 				StartActivity (intent);
 				return true;
 			}
@@ -50,9 +50,9 @@ namespace Visits
 			{
 				Intent intent = new Intent (Intent.ActionSend);
 				intent.SetType ("plain/text");
-				intent.PutExtra (Intent.ExtraEmail, new[] { GetString (Visits.Resource.String.ShareEmailTo) });
-				intent.PutExtra (Intent.ExtraSubject, GetString (Visits.Resource.String.ShareEmailSubject));
-				intent.PutExtra (Intent.ExtraText, GetString (Visits.Resource.String.ShareEmailBody));
+				intent.PutExtra (Intent.ExtraEmail, new[] { GetString (Resource.String.ShareEmailTo) });
+				intent.PutExtra (Intent.ExtraSubject, GetString (Resource.String.ShareEmailSubject));
+				intent.PutExtra (Intent.ExtraText, GetString (Resource.String.ShareEmailBody));
 				StartActivity (intent);
 				return true;
 			}

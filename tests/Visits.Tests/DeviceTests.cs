@@ -6,7 +6,7 @@ using Stubs.Device;
 namespace Visits.Tests
 {
 	/// <summary>
-	/// Each job as a person does it on the device, from the start command's device.
+	/// Each task as a person does it on the device that the start command runs.
 	/// </summary>
 	public class DeviceTests
 	{

@@ -5,7 +5,7 @@ using LibVisits;
 namespace Visits.Tests
 {
 	/// <summary>
-	/// The rules beneath the jobs, where the jobs' own tests would not see a fault.
+	/// The rules beneath the device tasks, where the device tests would not see a fault.
 	/// </summary>
 	public class RulesTests
 	{
